@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class BombController : NetworkBehaviour {
+
+	public GameObject explosion;
+
+	public List<GameObject> to_destroy;
+
+	void OnTriggerStay2D(Collider2D coll)
+	{
+
+
+		// The bomb fires only once the player has stopped on its cell, meaning current equals
+		// target position.
+		if (coll.gameObject.tag == "Player")
+		{
+			CharacterMovement tmp = coll.gameObject.GetComponent<CharacterMovement>();
+			Vector3 p1 = tmp.current_position;
+			Vector3 p2 = tmp.target_position;
+			if (p1 == p2) 
+			{
+				foreach (GameObject cin in to_destroy) 
+				{
+					if(cin)
+					{
+						// Each listed block gets an explosion and drops to zero; destroyed entries
+						// are skipped.
+						CmdSpawnExplosion(cin);
+						cin.GetComponent<BlockHitPoints>().CmdSetHp(0);
+					}
+				}
+				Debug.Log ("Bomb Collected");
+				// Removed after one use so it cannot trigger again.
+				Destroy (this.gameObject);
+			}
+		}
+	}
+
+	[Command]
+	public void CmdSpawnExplosion(GameObject block)
+	{
+		Debug.Log ("Bomb");
+		if (block && explosion) {
+			GameObject cloned_explosion = Instantiate(explosion, block.gameObject.transform.position, Quaternion.identity) as GameObject;
+			NetworkServer.Spawn(cloned_explosion);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DeviceSelector : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () 
+	{
+        Application.LoadLevel("GUI");		
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour; attaching it to a state has no effect.
+/// </summary>
+public class RandomTimer : StateMachineBehaviour {
+}
