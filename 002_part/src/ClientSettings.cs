@@ -35,7 +35,8 @@ public class ClientSettings : NetworkBehaviour {
 		Spectator_Right,
 		Player_Lobby,
 		Player_Left,
-		Player_Right
+		Player_Right,
+		Android
 	}
 
 	[SyncVar]
