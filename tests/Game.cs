@@ -21,7 +21,7 @@ namespace Tests {
 			return EngineDriver.Named(name).GetComponent<T>();
 		}
 
-		static string Capture(Action action) {
+		public static string Capture(Action action) {
 			var output = Console.Out;
 			var writer = new StringWriter();
 			Console.SetOut(writer);
