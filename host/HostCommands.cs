@@ -47,12 +47,19 @@ namespace Host {
 					break;
 				case "text":
 					var text_object = EngineDriver.objects.LastOrDefault(go => go.name == words[1] && go.activeInHierarchy);
-					text_object.GetComponent<Text>().text = rest;
+					if(text_object == null)
+						Console.WriteLine("text: no such object");
+					else
+						text_object.GetComponent<Text>().text = rest;
 					break;
 				case "send":
-					Send(EngineDriver.Named(words[1]), words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
+					if(EngineDriver.Named(words[1]) == null)
+						Console.WriteLine("send: no such object");
+					else
+						Send(EngineDriver.Named(words[1]), words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
 					break;
 				case "screen":
+					Console.WriteLine("screen: " + Screen.width + " x " + Screen.height + ", " + Screen.orientation);
 					EngineDriver.drawn.ForEach(drawn => Console.WriteLine("screen: " + drawn));
 					break;
 				case "show":

@@ -11,10 +11,6 @@ namespace Tests {
 			Start("001");
 		}
 
-		static Vector3 Position(string name) {
-			return EngineDriver.Named(name).transform.position;
-		}
-
 		static RemoteController Remote { get { return Get<RemoteController>("RemoteController"); } }
 
 		[Fact]

@@ -34,6 +34,8 @@ public class ClientHandler : NetworkBehaviour {
 				canvas_loaded = true;
 			} else
 			{
+				canvas_instance = Instantiate(chooser_canvas);
+				canvas_instance.GetComponent<CanvasConnection>().client_prefab = gameObject;
 				canvas_loaded = true;
 			}
 			
