@@ -14,6 +14,7 @@ public class BlockHitPoints : NetworkBehaviour {
 	public Animator animator;
 
 	void Awake () {
+		current_hitpoints = hitpoints;
 	}
 	public void TakeHit()
 	{
