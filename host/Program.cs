@@ -12,8 +12,13 @@ namespace Host {
 			}
 			HostCommands.Start(args[0], args.Length > 1 && args[1] == "android");
 			string line;
-			while(!EngineDriver.quit && (line = Console.ReadLine()) != null)
-				HostCommands.Run(line);
+			while(!EngineDriver.quit && (line = Console.ReadLine()) != null) {
+				try {
+					HostCommands.Run(line);
+				} catch(Exception e) when(e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) {
+					Console.WriteLine("cannot read: " + line);
+				}
+			}
 			return 0;
 		}
 	}

@@ -13,7 +13,7 @@ namespace UnityEngine {
 		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 	}
 
-	public enum AnimatorConditionMode { If, IfNot, Greater, Less }
+	public enum AnimatorConditionMode { If, Less }
 
 	public class AnimatorState {
 		public string name;
@@ -92,12 +92,9 @@ namespace UnityEngine {
 		}
 
 		bool Holds(string parameter, AnimatorConditionMode mode, float threshold) {
-			switch(mode) {
-				case AnimatorConditionMode.If: return GetBool(parameter) || triggers.Contains(parameter);
-				case AnimatorConditionMode.IfNot: return !GetBool(parameter);
-				case AnimatorConditionMode.Greater: return GetFloat(parameter) > threshold;
-				default: return GetFloat(parameter) < threshold;
-			}
+			if(mode == AnimatorConditionMode.If)
+				return GetBool(parameter) || triggers.Contains(parameter);
+			return GetFloat(parameter) < threshold;
 		}
 
 		void Enter(AnimatorState next) {

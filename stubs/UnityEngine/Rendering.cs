@@ -11,10 +11,7 @@ namespace UnityEngine {
 		public bool receiveShadows;
 
 		// Each renderer has its own material, made on first use.
-		public Material material {
-			get { return the_material ?? (the_material = new Material()); }
-			set { the_material = value; }
-		}
+		public Material material { get { return the_material ?? (the_material = new Material()); } }
 
 		internal override void OnCopied() {
 			if(the_material != null)
