@@ -22,6 +22,7 @@ namespace UnityEngine.Networking {
 		public int hostId;
 		public string address;
 		internal GameObject player;
+		public override string ToString() { return "connection " + connectionId + " from " + address; }
 	}
 
 	public class NetworkIdentity : Behaviour {
