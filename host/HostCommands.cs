@@ -53,10 +53,7 @@ namespace Host {
 						text_object.GetComponent<Text>().text = rest;
 					break;
 				case "send":
-					if(EngineDriver.Named(words[1]) == null)
-						Console.WriteLine("send: no such object");
-					else
-						Send(EngineDriver.Named(words[1]), words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
+					Send(EngineDriver.Named(words[1]), words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
 					break;
 				case "screen":
 					Console.WriteLine("screen: " + Screen.width + " x " + Screen.height + ", " + Screen.orientation);
@@ -73,6 +70,10 @@ namespace Host {
 
 		// A UI event: calls the method on the object's behaviours, with true/false, a number or a string.
 		static void Send(GameObject target, string method, string arg) {
+			if(target == null) {
+				Console.WriteLine("send: no such object");
+				return;
+			}
 			foreach(var component in target.GetComponents<Component>()) {
 				var info = component.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				if(info == null)
