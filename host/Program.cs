@@ -15,7 +15,7 @@ namespace Host {
 			while(!EngineDriver.quit && (line = Console.ReadLine()) != null) {
 				try {
 					HostCommands.Run(line);
-				} catch(Exception e) when(e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) {
+				} catch(Exception e) when(e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is System.Reflection.TargetParameterCountException) {
 					Console.WriteLine("cannot read: " + line);
 				}
 			}
