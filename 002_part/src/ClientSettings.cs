@@ -71,25 +71,22 @@ public class ClientSettings : NetworkBehaviour {
 	}
 
 	/// <summary>
-	/// Client entry point for the password. It stores the password locally and only sends it to the
-	/// server when it matches one of the team passwords.
+	/// Client entry point for the password. It stores the password locally and sends it to the
+	/// server, which alone holds the team passwords.
 	/// </summary>
 	public void SetPassword(string the_password)
 	{
 		Debug.Log ("CS: Setting Password");
 		password = the_password;
-		NetworkManager dynNetManager = (NetworkManager)GameObject.FindObjectOfType(typeof(NetworkManager));
-		CustomNetManager custNetManager = dynNetManager.GetComponent<CustomNetManager>();
+		CmdSetPassword(the_password);
 
-		ClientHandler cHandler = gameObject.GetComponent<ClientHandler>();
-		// This is a client-side check that only hides the password canvas. The server checks the
-		// password again in CmdSetPassword and PasswordAllowsType.
-		if(custNetManager.pw_team_a == the_password || custNetManager.pw_team_b == the_password )
-		{
-			cHandler.destroyPasswordCanvas();
-			CmdSetPassword(the_password);
-		}
+	}
 
+	// The server hides the password canvas once the password matches a team.
+	[ClientRpc]
+	public void RpcPasswordAccepted()
+	{
+		gameObject.GetComponent<ClientHandler>().destroyPasswordCanvas();
 	}
 
 	[Command]
@@ -101,15 +98,15 @@ public class ClientSettings : NetworkBehaviour {
 		
 		NetworkManager dynNetManager = (NetworkManager)GameObject.FindObjectOfType(typeof(NetworkManager));
 		CustomNetManager custNetManager = dynNetManager.GetComponent<CustomNetManager>();
-		// Both checks run in turn, so when the two team passwords are equal, both team branches
-		// are tried.
+		// When the two team passwords are equal, team A is taken.
 		if(custNetManager.pw_team_a == the_password)
 		{
+			RpcPasswordAccepted();
 			CmdSetClientType(ClientType.Player_Left);
 		}
-		
-		if(custNetManager.pw_team_b == the_password)
+		else if(custNetManager.pw_team_b == the_password)
 		{
+			RpcPasswordAccepted();
 			CmdSetClientType(ClientType.Player_Right);
 		}
 	}
