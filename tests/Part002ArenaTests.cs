@@ -143,6 +143,15 @@ namespace Tests {
 		}
 
 		[Fact]
+		public void B13_a_pad_without_a_target_still_ends_the_teleport() {
+			var player = Spring();
+			Get<TeleporterControl>("TeleporterB").target_teleporter = null;
+			Walk("right");
+			Run("frames 30");
+			Assert.False(player.is_teleporting);
+		}
+
+		[Fact]
 		public void B14_entering_the_glass_detector_frees_its_stone() {
 			Ready("bravo");
 			Walk("up", "up", "left");

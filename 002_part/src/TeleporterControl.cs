@@ -39,7 +39,9 @@ public class TeleporterControl : NetworkBehaviour {
 					player_movement.CmdSetTeleportationState (false);
 					player_movement.CmdSetMovementSpeed (2f);
 
-					target_teleporter.GetComponent<TeleporterControl> ().CmdSetActiveState (false);
+					if (target_teleporter) {
+						target_teleporter.GetComponent<TeleporterControl> ().CmdSetActiveState (false);
+					}
 					Debug.Log ("Player arrived at teleporter");
 				}
 
