@@ -75,6 +75,11 @@ namespace Tests {
 			Run("send CanvasPipe move_right true", "frames 60");
 			Assert.Equal(new Vector3(0, 0, 0), Position("Character"));
 			Assert.False(Remote.move_right || Remote.moving);
+			EngineDriver.LoadLevel("NewAssets");
+			EngineDriver.Named("Character").transform.position = new Vector3(3, 0, 0);
+			EngineDriver.Named("Block").transform.position = new Vector3(4, 0, 0);
+			Run("send CanvasPipe move_right true", "frames 60");
+			Assert.Equal(new Vector3(3, 0, 0), Position("Character"));
 		}
 
 		[Fact]

@@ -63,6 +63,7 @@ public class CTP_Character_2D : MonoBehaviour {
 	public virtual void Start () {
 		m_anim = GetComponent<Animator>();
 		m_Rigidbody2D = GetComponent<Rigidbody2D>();
+		target_position = transform.position;
 	}
 
 	public virtual void highlight_player () {
@@ -217,8 +218,7 @@ public class CTP_Character_2D : MonoBehaviour {
 
 
 			// Exact equality works because MoveTowards lands right on the target. A blocked move
-			// never sets a target, so with no earlier step flags stay set until the target is
-			// reached.
+			// never sets a target, so the character stays on the last one and the flags clear.
 			if(current_position == target_position) {
 				is_moving = false;
 				is_teleporting = false;
