@@ -57,7 +57,7 @@ public class BlockHitPoints : NetworkBehaviour {
 	public void CmdSpawnImpulse()
 	{
 		if (impulse) {
-			GameObject cloned_impulse = Instantiate (impulse, this.gameObject.transform.position, Quaternion.identity) as GameObject;
+			GameObject cloned_impulse = Instantiate (impulse, this.gameObject.transform.position, Quaternion.identity);
 			NetworkServer.Spawn (cloned_impulse);
 		}
 	}

@@ -43,7 +43,7 @@ public class BombController : NetworkBehaviour {
 	{
 		Debug.Log ("Bomb");
 		if (block && explosion) {
-			GameObject cloned_explosion = Instantiate(explosion, block.gameObject.transform.position, Quaternion.identity) as GameObject;
+			GameObject cloned_explosion = Instantiate(explosion, block.gameObject.transform.position, Quaternion.identity);
 			NetworkServer.Spawn(cloned_explosion);
 		}
 	}

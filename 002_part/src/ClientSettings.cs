@@ -60,7 +60,7 @@ public class ClientSettings : NetworkBehaviour {
 		{
 			// Waits until the server has synced a non-None type, then applies it once. has_type
 			// stops the role UI from being rebuilt every frame.
-			if((int)type != 0 && has_type == false)
+			if(type != ClientType.None && has_type == false)
 			{
 				SetClientType(type);
 				has_type = true;
@@ -271,7 +271,7 @@ public class ClientSettings : NetworkBehaviour {
 			if(net_ident.connectionToClient.address != "::ffff:127.0.0.1" && net_ident.connectionToClient.address == custNetManager.player_a_01_ip)
 			{
 				GameObject SpawnA01 = GameObject.Find("A_Player_01_Spawn");
-				GameObject A_Player_01 = (GameObject) Instantiate(character_A_01_prefab, custNetManager.player_a_01_last_pos, Quaternion.identity);
+				GameObject A_Player_01 = Instantiate(character_A_01_prefab, custNetManager.player_a_01_last_pos, Quaternion.identity);
 				A_Player_01.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				A_Player_01.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -286,7 +286,7 @@ public class ClientSettings : NetworkBehaviour {
 			if(net_ident.connectionToClient.address != "::ffff:127.0.0.1" && net_ident.connectionToClient.address == custNetManager.player_a_02_ip)
 			{
 				GameObject SpawnA02 = GameObject.Find("A_Player_02_Spawn");
-				GameObject A_Player_02 = (GameObject) Instantiate(character_A_02_prefab, custNetManager.player_a_02_last_pos, Quaternion.identity);
+				GameObject A_Player_02 = Instantiate(character_A_02_prefab, custNetManager.player_a_02_last_pos, Quaternion.identity);
 				A_Player_02.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				A_Player_02.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -300,7 +300,7 @@ public class ClientSettings : NetworkBehaviour {
 			if(net_ident.connectionToClient.address != "::ffff:127.0.0.1" && net_ident.connectionToClient.address == custNetManager.player_a_03_ip)
 			{
 				GameObject SpawnA03 = GameObject.Find("A_Player_03_Spawn");
-				GameObject A_Player_03 = (GameObject) Instantiate(character_A_03_prefab, custNetManager.player_a_03_last_pos, Quaternion.identity);
+				GameObject A_Player_03 = Instantiate(character_A_03_prefab, custNetManager.player_a_03_last_pos, Quaternion.identity);
 				A_Player_03.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				A_Player_03.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -314,7 +314,7 @@ public class ClientSettings : NetworkBehaviour {
 			if(net_ident.connectionToClient.address != "::ffff:127.0.0.1" && net_ident.connectionToClient.address == custNetManager.player_a_04_ip)
 			{
 				GameObject SpawnA04 = GameObject.Find("A_Player_04_Spawn");
-				GameObject A_Player_04 = (GameObject) Instantiate(character_A_04_prefab, custNetManager.player_a_04_last_pos, Quaternion.identity);
+				GameObject A_Player_04 = Instantiate(character_A_04_prefab, custNetManager.player_a_04_last_pos, Quaternion.identity);
 				A_Player_04.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				A_Player_04.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -328,7 +328,7 @@ public class ClientSettings : NetworkBehaviour {
 			if(net_ident.connectionToClient.address != "::ffff:127.0.0.1" && net_ident.connectionToClient.address == custNetManager.player_a_05_ip)
 			{
 				GameObject SpawnA05 = GameObject.Find("A_Player_05_Spawn");
-				GameObject A_Player_05 = (GameObject) Instantiate(character_A_05_prefab, custNetManager.player_a_05_last_pos, Quaternion.identity);
+				GameObject A_Player_05 = Instantiate(character_A_05_prefab, custNetManager.player_a_05_last_pos, Quaternion.identity);
 				A_Player_05.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				A_Player_05.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -358,12 +358,12 @@ public class ClientSettings : NetworkBehaviour {
 				{
 					//spawn flag if match is not yet started
 				GameObject Player_A_01_Flagspawn = GameObject.Find("Player_A_01_Flagspawn");	
-				GameObject A_Player_01_Flag = (GameObject) Instantiate(custNetManager.player_a_01_flag, Player_A_01_Flagspawn.transform.position, Quaternion.identity);
+				GameObject A_Player_01_Flag = Instantiate(custNetManager.player_a_01_flag, Player_A_01_Flagspawn.transform.position, Quaternion.identity);
 				NetworkServer.Spawn(A_Player_01_Flag);
 				}
 
 				GameObject SpawnA01 = GameObject.Find("A_Player_01_Spawn");
-				GameObject A_Player_01 = (GameObject) Instantiate(character_A_01_prefab, SpawnA01.transform.position, Quaternion.identity);
+				GameObject A_Player_01 = Instantiate(character_A_01_prefab, SpawnA01.transform.position, Quaternion.identity);
 				A_Player_01.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				// The match state is copied when the character is spawned. Characters created
 				// before a later change to match_started keep the value they were given here.
@@ -393,12 +393,12 @@ public class ClientSettings : NetworkBehaviour {
 				if(mmanager.match_started == false)
 				{
 				GameObject Player_A_02_Flagspawn = GameObject.Find("Player_A_02_Flagspawn");	
-				GameObject A_Player_02_Flag = (GameObject) Instantiate(custNetManager.player_a_02_flag, Player_A_02_Flagspawn.transform.position, Quaternion.identity);
+				GameObject A_Player_02_Flag = Instantiate(custNetManager.player_a_02_flag, Player_A_02_Flagspawn.transform.position, Quaternion.identity);
 				NetworkServer.Spawn(A_Player_02_Flag);
 				}
 
 				GameObject SpawnA02 = GameObject.Find("A_Player_02_Spawn");
-				GameObject A_Player_02 = (GameObject) Instantiate(character_A_02_prefab, SpawnA02.transform.position, Quaternion.identity);
+				GameObject A_Player_02 = Instantiate(character_A_02_prefab, SpawnA02.transform.position, Quaternion.identity);
 				A_Player_02.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				A_Player_02.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -420,12 +420,12 @@ public class ClientSettings : NetworkBehaviour {
 				if(mmanager.match_started == false)
 				{
 				GameObject Player_A_03_Flagspawn = GameObject.Find("Player_A_03_Flagspawn");	
-				GameObject A_Player_03_Flag = (GameObject) Instantiate(custNetManager.player_a_03_flag, Player_A_03_Flagspawn.transform.position, Quaternion.identity);
+				GameObject A_Player_03_Flag = Instantiate(custNetManager.player_a_03_flag, Player_A_03_Flagspawn.transform.position, Quaternion.identity);
 				NetworkServer.Spawn(A_Player_03_Flag);
 				}
 
 				GameObject SpawnA03 = GameObject.Find("A_Player_03_Spawn");
-				GameObject A_Player_03 = (GameObject) Instantiate(character_A_03_prefab, SpawnA03.transform.position, Quaternion.identity);
+				GameObject A_Player_03 = Instantiate(character_A_03_prefab, SpawnA03.transform.position, Quaternion.identity);
 				A_Player_03.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				A_Player_03.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -447,12 +447,12 @@ public class ClientSettings : NetworkBehaviour {
 				if(mmanager.match_started == false)
 				{
 				GameObject Player_A_04_Flagspawn = GameObject.Find("Player_A_04_Flagspawn");	
-				GameObject A_Player_04_Flag = (GameObject) Instantiate(custNetManager.player_a_04_flag, Player_A_04_Flagspawn.transform.position, Quaternion.identity);
+				GameObject A_Player_04_Flag = Instantiate(custNetManager.player_a_04_flag, Player_A_04_Flagspawn.transform.position, Quaternion.identity);
 				NetworkServer.Spawn(A_Player_04_Flag);
 				}
 
 				GameObject SpawnA04 = GameObject.Find("A_Player_04_Spawn");
-				GameObject A_Player_04 = (GameObject) Instantiate(character_A_04_prefab, SpawnA04.transform.position, Quaternion.identity);
+				GameObject A_Player_04 = Instantiate(character_A_04_prefab, SpawnA04.transform.position, Quaternion.identity);
 				A_Player_04.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				A_Player_04.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -474,12 +474,12 @@ public class ClientSettings : NetworkBehaviour {
 				if(mmanager.match_started == false)
 				{
 				GameObject Player_A_05_Flagspawn = GameObject.Find("Player_A_05_Flagspawn");	
-				GameObject A_Player_05_Flag = (GameObject) Instantiate(custNetManager.player_a_05_flag, Player_A_05_Flagspawn.transform.position, Quaternion.identity);
+				GameObject A_Player_05_Flag = Instantiate(custNetManager.player_a_05_flag, Player_A_05_Flagspawn.transform.position, Quaternion.identity);
 				NetworkServer.Spawn(A_Player_05_Flag);
 				}
 
 				GameObject SpawnA05 = GameObject.Find("A_Player_05_Spawn");
-				GameObject A_Player_05 = (GameObject) Instantiate(character_A_05_prefab, SpawnA05.transform.position, Quaternion.identity);
+				GameObject A_Player_05 = Instantiate(character_A_05_prefab, SpawnA05.transform.position, Quaternion.identity);
 				A_Player_05.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				A_Player_05.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -509,7 +509,7 @@ public class ClientSettings : NetworkBehaviour {
 			{
 				
 				GameObject SpawnB01 = GameObject.Find("B_Player_01_Spawn");
-				GameObject B_Player_01 = (GameObject) Instantiate(character_B_01_prefab, custNetManager.player_b_01_last_pos, Quaternion.identity);
+				GameObject B_Player_01 = Instantiate(character_B_01_prefab, custNetManager.player_b_01_last_pos, Quaternion.identity);
 				B_Player_01.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				B_Player_01.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -525,7 +525,7 @@ public class ClientSettings : NetworkBehaviour {
 			{
 				
 				GameObject SpawnB02 = GameObject.Find("B_Player_02_Spawn");
-				GameObject B_Player_02 = (GameObject) Instantiate(character_B_02_prefab, custNetManager.player_b_02_last_pos, Quaternion.identity);
+				GameObject B_Player_02 = Instantiate(character_B_02_prefab, custNetManager.player_b_02_last_pos, Quaternion.identity);
 				B_Player_02.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				B_Player_02.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -541,7 +541,7 @@ public class ClientSettings : NetworkBehaviour {
 			{
 				
 				GameObject SpawnB03 = GameObject.Find("B_Player_03_Spawn");
-				GameObject B_Player_03 = (GameObject) Instantiate(character_B_03_prefab, custNetManager.player_b_03_last_pos, Quaternion.identity);
+				GameObject B_Player_03 = Instantiate(character_B_03_prefab, custNetManager.player_b_03_last_pos, Quaternion.identity);
 				B_Player_03.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				B_Player_03.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -557,7 +557,7 @@ public class ClientSettings : NetworkBehaviour {
 			{
 				
 				GameObject SpawnB04 = GameObject.Find("B_Player_04_Spawn");
-				GameObject B_Player_04 = (GameObject) Instantiate(character_B_04_prefab, custNetManager.player_b_04_last_pos, Quaternion.identity);
+				GameObject B_Player_04 = Instantiate(character_B_04_prefab, custNetManager.player_b_04_last_pos, Quaternion.identity);
 				B_Player_04.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				B_Player_04.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -573,7 +573,7 @@ public class ClientSettings : NetworkBehaviour {
 			{
 				
 				GameObject SpawnB05 = GameObject.Find("B_Player_05_Spawn");
-				GameObject B_Player_05 = (GameObject) Instantiate(character_B_05_prefab, custNetManager.player_b_05_last_pos, Quaternion.identity);
+				GameObject B_Player_05 = Instantiate(character_B_05_prefab, custNetManager.player_b_05_last_pos, Quaternion.identity);
 				B_Player_05.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				B_Player_05.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -598,12 +598,12 @@ public class ClientSettings : NetworkBehaviour {
 				if(mmanager.match_started == false)
 				{
 				GameObject Player_B_01_Flagspawn = GameObject.Find("Player_B_01_Flagspawn");	
-				GameObject B_Player_01_Flag = (GameObject) Instantiate(custNetManager.player_b_01_flag, Player_B_01_Flagspawn.transform.position, Quaternion.identity);
+				GameObject B_Player_01_Flag = Instantiate(custNetManager.player_b_01_flag, Player_B_01_Flagspawn.transform.position, Quaternion.identity);
 				NetworkServer.Spawn(B_Player_01_Flag);
 				}
 
 				GameObject SpawnB01 = GameObject.Find("B_Player_01_Spawn");
-				GameObject B_Player_01 = (GameObject) Instantiate(character_B_01_prefab, SpawnB01.transform.position, Quaternion.identity);
+				GameObject B_Player_01 = Instantiate(character_B_01_prefab, SpawnB01.transform.position, Quaternion.identity);
 				B_Player_01.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				B_Player_01.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -627,12 +627,12 @@ public class ClientSettings : NetworkBehaviour {
 				if(mmanager.match_started == false)
 				{
 				GameObject Player_B_02_Flagspawn = GameObject.Find("Player_B_02_Flagspawn");	
-				GameObject B_Player_02_Flag = (GameObject) Instantiate(custNetManager.player_b_02_flag, Player_B_02_Flagspawn.transform.position, Quaternion.identity);
+				GameObject B_Player_02_Flag = Instantiate(custNetManager.player_b_02_flag, Player_B_02_Flagspawn.transform.position, Quaternion.identity);
 				NetworkServer.Spawn(B_Player_02_Flag);
 				}
 
 				GameObject SpawnB02 = GameObject.Find("B_Player_02_Spawn");
-				GameObject B_Player_02 = (GameObject) Instantiate(character_B_02_prefab, SpawnB02.transform.position, Quaternion.identity);
+				GameObject B_Player_02 = Instantiate(character_B_02_prefab, SpawnB02.transform.position, Quaternion.identity);
 				B_Player_02.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				B_Player_02.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -654,12 +654,12 @@ public class ClientSettings : NetworkBehaviour {
 				if(mmanager.match_started == false)
 				{
 				GameObject Player_B_03_Flagspawn = GameObject.Find("Player_B_03_Flagspawn");	
-				GameObject B_Player_03_Flag = (GameObject) Instantiate(custNetManager.player_b_03_flag, Player_B_03_Flagspawn.transform.position, Quaternion.identity);
+				GameObject B_Player_03_Flag = Instantiate(custNetManager.player_b_03_flag, Player_B_03_Flagspawn.transform.position, Quaternion.identity);
 				NetworkServer.Spawn(B_Player_03_Flag);
 				}
 
 				GameObject SpawnB03 = GameObject.Find("B_Player_03_Spawn");
-				GameObject B_Player_03 = (GameObject) Instantiate(character_B_03_prefab, SpawnB03.transform.position, Quaternion.identity);
+				GameObject B_Player_03 = Instantiate(character_B_03_prefab, SpawnB03.transform.position, Quaternion.identity);
 				B_Player_03.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				B_Player_03.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -681,12 +681,12 @@ public class ClientSettings : NetworkBehaviour {
 				if(mmanager.match_started == false)
 				{
 				GameObject Player_B_04_Flagspawn = GameObject.Find("Player_B_04_Flagspawn");	
-				GameObject B_Player_04_Flag = (GameObject) Instantiate(custNetManager.player_b_04_flag, Player_B_04_Flagspawn.transform.position, Quaternion.identity);
+				GameObject B_Player_04_Flag = Instantiate(custNetManager.player_b_04_flag, Player_B_04_Flagspawn.transform.position, Quaternion.identity);
 				NetworkServer.Spawn(B_Player_04_Flag);
 				}
 
 				GameObject SpawnB04 = GameObject.Find("B_Player_04_Spawn");
-				GameObject B_Player_04 = (GameObject) Instantiate(character_B_04_prefab, SpawnB04.transform.position, Quaternion.identity);
+				GameObject B_Player_04 = Instantiate(character_B_04_prefab, SpawnB04.transform.position, Quaternion.identity);
 				B_Player_04.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				B_Player_04.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				
@@ -708,12 +708,12 @@ public class ClientSettings : NetworkBehaviour {
 				if(mmanager.match_started == false)
 				{
 				GameObject Player_B_05_Flagspawn = GameObject.Find("Player_B_05_Flagspawn");	
-				GameObject B_Player_05_Flag = (GameObject) Instantiate(custNetManager.player_b_05_flag, Player_B_05_Flagspawn.transform.position, Quaternion.identity);
+				GameObject B_Player_05_Flag = Instantiate(custNetManager.player_b_05_flag, Player_B_05_Flagspawn.transform.position, Quaternion.identity);
 				NetworkServer.Spawn(B_Player_05_Flag);
 				}
 
 				GameObject SpawnB05 = GameObject.Find("B_Player_05_Spawn");
-				GameObject B_Player_05 = (GameObject) Instantiate(character_B_05_prefab, SpawnB05.transform.position, Quaternion.identity);
+				GameObject B_Player_05 = Instantiate(character_B_05_prefab, SpawnB05.transform.position, Quaternion.identity);
 				B_Player_05.GetComponent<CharacterMovement>().CmdUpdateCurrentPosition();
 				B_Player_05.GetComponent<CharacterMovement>().match_started = mmanager.match_started;
 				

@@ -11,7 +11,7 @@ public class MatchManager : NetworkBehaviour {
 	public void CmdSetMatchtarted(bool boolean){
 		match_started = boolean;
 
-		GameObject my_countdown = (GameObject) Instantiate (countdown_object, Vector3.one, Quaternion.identity);
+		GameObject my_countdown = Instantiate (countdown_object, Vector3.one, Quaternion.identity);
 		NetworkServer.Spawn (my_countdown);
 
 		foreach (GameObject each_flag in GameObject.FindGameObjectsWithTag("Flag")){

@@ -61,16 +61,16 @@ public class WinCondition : NetworkBehaviour {
 
 		if (winner == 1) 
 		{
-			GameObject team_a_won = Instantiate (Team_A_Wins) as GameObject;
+			GameObject team_a_won = Instantiate (Team_A_Wins);
 			NetworkServer.Spawn (team_a_won);
-			GameObject team_b_lost = Instantiate(Team_B_Lost) as GameObject;
+			GameObject team_b_lost = Instantiate(Team_B_Lost);
 			NetworkServer.Spawn (team_b_lost);
 		}
 		if (winner == 2) 
 		{
-			GameObject team_a_lost =  Instantiate(Team_A_Lost) as GameObject;
+			GameObject team_a_lost =  Instantiate(Team_A_Lost);
 			NetworkServer.Spawn (team_a_lost);
-			GameObject team_b_won =  Instantiate(Team_B_Wins) as GameObject;
+			GameObject team_b_won =  Instantiate(Team_B_Wins);
 			NetworkServer.Spawn (team_b_won);
 		}
 		GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
