@@ -23,6 +23,6 @@ public class GamemasterCanvasConnection : NetworkBehaviour
 	{
 		GameObject match_manager = GameObject.Find ("MatchManager");
 		MatchManager match_manager_script = match_manager.GetComponent<MatchManager> ();
-		match_manager_script.CmdSetMatchtarted (true);
+		match_manager_script.CmdSetMatchStarted (true);
 	}
 }

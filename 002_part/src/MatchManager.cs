@@ -8,7 +8,7 @@ public class MatchManager : NetworkBehaviour {
 	public GameObject countdown_object;
 
 	[Command]
-	public void CmdSetMatchtarted(bool boolean){
+	public void CmdSetMatchStarted(bool boolean){
 		match_started = boolean;
 
 		GameObject my_countdown = Instantiate (countdown_object, Vector3.one, Quaternion.identity);
@@ -35,12 +35,12 @@ public class MatchManager : NetworkBehaviour {
 	}
 
 	[Command]
-	public void CmdSetPlayersWin(bool ready_state){
+	public void CmdSetPlayersWin(bool win_state){
 
 		foreach (GameObject each_player in GameObject.FindGameObjectsWithTag("Player")){
 			CharacterMovement each_movement_script;
 			each_movement_script = each_player.GetComponent<CharacterMovement> ();
-			each_movement_script.win_animation = ready_state;
+			each_movement_script.win_animation = win_state;
 		}
 
 	}
