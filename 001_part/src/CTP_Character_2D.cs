@@ -67,9 +67,9 @@ public class CTP_Character_2D : MonoBehaviour {
 	}
 
 	public virtual void highlight_player () {
-		var the_shadow = gameObject.GetComponentInChildren<Highlight>();
+		var the_highlight = gameObject.GetComponentInChildren<Highlight>();
 		// Calls with 11 seconds; it throws if no child has a Highlight.
-		the_shadow.highlight(11);
+		the_highlight.highlight(11);
 	}
 
 	public virtual void deal_damage (Collider2D the_collider) {

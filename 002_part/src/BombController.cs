@@ -16,19 +16,17 @@ public class BombController : NetworkBehaviour {
 		// target position.
 		if (coll.gameObject.tag == "Player")
 		{
-			CharacterMovement tmp = coll.gameObject.GetComponent<CharacterMovement>();
-			Vector3 p1 = tmp.current_position;
-			Vector3 p2 = tmp.target_position;
-			if (p1 == p2) 
+			CharacterMovement character_movement = coll.gameObject.GetComponent<CharacterMovement>();
+			if (character_movement.current_position == character_movement.target_position) 
 			{
-				foreach (GameObject cin in to_destroy) 
+				foreach (GameObject block in to_destroy) 
 				{
-					if(cin)
+					if(block)
 					{
 						// Each listed block gets an explosion and drops to zero; destroyed entries
 						// are skipped.
-						CmdSpawnExplosion(cin);
-						cin.GetComponent<BlockHitPoints>().CmdSetHp(0);
+						CmdSpawnExplosion(block);
+						block.GetComponent<BlockHitPoints>().CmdSetHp(0);
 					}
 				}
 				Debug.Log ("Bomb Collected");

@@ -9,10 +9,10 @@ public class CountdownAnimation : StateMachineBehaviour {
 	public float shake_distance = 1f;
 	public Vector3 scale = Vector3.one;
 	override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
-		var el = GameObject.Find("EffectsManager");
-		if (el) {
-			var ef = el.GetComponent<EffectsManager>();
-			ef.CmdPlayClip(3);
+		var effects_manager = GameObject.Find("EffectsManager");
+		if (effects_manager) {
+			var effects_manager_script = effects_manager.GetComponent<EffectsManager>();
+			effects_manager_script.CmdPlayClip(3);
 		}
 	}
 

@@ -9,10 +9,10 @@ public class OnStoneDestroy : StateMachineBehaviour {
 			bhp.CmdSpawnImpulse();
 		}
 
-		var el = GameObject.Find("EffectsManager");
-		if(el) {
-			var ef = el.GetComponent<EffectsManager>();
-			ef.CmdPlayClip(0);
+		var effects_manager = GameObject.Find("EffectsManager");
+		if(effects_manager) {
+			var effects_manager_script = effects_manager.GetComponent<EffectsManager>();
+			effects_manager_script.CmdPlayClip(0);
 		}
 	}
 }

@@ -5,10 +5,10 @@ public class PlayFlagSound : StateMachineBehaviour {
 	/// Plays clip 8 on state entry.
 	/// </summary>
 	override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
-		var el = GameObject.Find("EffectsManager");
-		if(el) {
-			var ef = el.GetComponent<EffectsManager>();
-			ef.CmdPlayClip(8);
+		var effects_manager = GameObject.Find("EffectsManager");
+		if(effects_manager) {
+			var effects_manager_script = effects_manager.GetComponent<EffectsManager>();
+			effects_manager_script.CmdPlayClip(8);
 		}
 	}
 }

@@ -13,14 +13,12 @@ public class SpringController : NetworkBehaviour {
 		// arrival state.
 		if (target_position) {
 				if (coll.gameObject.tag == "Player") {
-						CharacterMovement tmp = coll.gameObject.GetComponent<CharacterMovement> ();
-						Vector3 p1 = tmp.current_position;
-						Vector3 p2 = tmp.target_position;
+						CharacterMovement character_movement = coll.gameObject.GetComponent<CharacterMovement> ();
 						// Only launches a player standing still, not one passing through mid-move.
-						if (p1 == p2) {
-								tmp.CmdSetTeleportationState (true);
-								tmp.CmdSetMovementSpeed (jumpspeed);
-								tmp.CmdSetTargetPosition(target_position.transform.position);
+						if (character_movement.current_position == character_movement.target_position) {
+								character_movement.CmdSetTeleportationState (true);
+								character_movement.CmdSetMovementSpeed (jumpspeed);
+								character_movement.CmdSetTargetPosition(target_position.transform.position);
 								gameObject.GetComponent<Animator> ().SetTrigger ("teleport");
 								Debug.Log ("Standing on Teleporter");
 								GameObject effects_manager = GameObject.Find ("EffectsManager");
@@ -37,14 +35,12 @@ public class SpringController : NetworkBehaviour {
 		} else {
 
 						if (coll.gameObject.tag == "Player") {
-								CharacterMovement tmp = coll.gameObject.GetComponent<CharacterMovement> ();
-								Vector3 p1 = tmp.current_position;
-								Vector3 p2 = tmp.target_position;
+								CharacterMovement character_movement = coll.gameObject.GetComponent<CharacterMovement> ();
 								// is_teleporting limits the reset to players who were launched,
 								// restoring normal speed 2.
-								if (p1 == p2 && tmp.is_teleporting) {
-										tmp.CmdSetTeleportationState (false);
-										tmp.CmdSetMovementSpeed (2);
+								if (character_movement.current_position == character_movement.target_position && character_movement.is_teleporting) {
+										character_movement.CmdSetTeleportationState (false);
+										character_movement.CmdSetMovementSpeed (2);
 										Debug.Log ("Player arrived at position");
 								}
 						}

@@ -27,7 +27,7 @@ public class WinCondition : NetworkBehaviour {
 		if (other.gameObject.tag == "Player" && !already_won) 
 		{
 
-			CharacterTeam tmp = other.gameObject.GetComponent<CharacterTeam>();
+			CharacterTeam character_team = other.gameObject.GetComponent<CharacterTeam>();
 			GameObject effects_manager = GameObject.Find ("EffectsManager");
 			GameObject music_manager = GameObject.Find ("MusicManager");
 			GameObject match_manager = GameObject.Find ("MatchManager");
@@ -48,7 +48,7 @@ public class WinCondition : NetworkBehaviour {
 			}
 			// Team 1 shows A wins/B lost, team 2 the reverse; any other value spawns no scenes but
 			// still ends the match.
-			CmdSpawnWinAnimation(tmp.team);
+			CmdSpawnWinAnimation(character_team.team);
 
 		}
 	}
