@@ -31,8 +31,8 @@ public class Camera_Offset_Follow : MonoBehaviour {
 		var distance = Vector3.Distance (source_vector, target_vector);
 
 		if(distance > max_distance) {
-			// The lerp fraction is deltaTime times speed and is not clamped by Lerp above 1, so
-			// with speed 100 any frame over 0.01 s snaps onto the target.
+			// The lerp fraction is deltaTime times speed and Lerp holds it at 1, so with speed 100
+			// any frame of 0.01 s or more snaps onto the target.
 			var lerped_vector = Vector3.Lerp(source_vector, target_vector, (Time.deltaTime * speed));
 			lerped_vector.z = original_z;
 
